@@ -7,6 +7,7 @@ using Microsoft.Phone.Scheduler;
 using Microsoft.Phone.Shell;
 using Microsoft.Phone.Info;
 using System.Linq;
+using BatteryStatus.Resources;
 
 namespace BatteryStatus
 {

@@ -14,7 +14,6 @@ using Microsoft.Phone.Info;
 using System.Linq;
 using System.Windows.Threading;
 using RateMyApp;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace BatteryStatus
 {
