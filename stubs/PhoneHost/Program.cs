@@ -35,7 +35,12 @@ namespace PhoneHost
                 return 2;
             }
 
-            Start(percent, minutes, args.Contains("--charging"), args.Contains("--light"), args.Contains("--agents-blocked"));
+            if (!Start(percent, minutes, args.Contains("--charging"), args.Contains("--light"), args.Contains("--agents-blocked")))
+            {
+                Console.Error.WriteLine("The app's page could not be opened.");
+                return 1;
+            }
+
             Print();
             for (string line; (line = Console.ReadLine()) != null; )
             {
@@ -49,9 +54,9 @@ namespace PhoneHost
         }
 
         /// <summary>
-        /// Sets the device, creates App and opens the manifest's page.
+        /// Sets the device, creates App and opens the manifest's page; false when it can't be opened.
         /// </summary>
-        public static void Start(int percent, int minutes, bool charging, bool light, bool agentsBlocked)
+        public static bool Start(int percent, int minutes, bool charging, bool light, bool agentsBlocked)
         {
             Battery.GetDefault().Change(percent, TimeSpan.FromMinutes(minutes));
             DeviceStatus.ChangePowerSource(charging ? PowerSource.External : PowerSource.Battery);
@@ -60,7 +65,7 @@ namespace PhoneHost
 
             new App();
             string page = (string)Manifest.Descendants("DefaultTask").First().Attribute("NavigationPage");
-            App.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative));
+            return App.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative));
         }
 
         /// <summary>
@@ -111,6 +116,7 @@ namespace PhoneHost
 
             XElement agent = Manifest.Descendants("BackgroundServiceAgent").First();
             Type type = Assembly.Load((string)agent.Attribute("Source")).GetType((string)agent.Attribute("Type"), true);
+            Console.WriteLine("[Agent] the phone runs " + type.FullName + " for " + task.Name);
             ((ScheduledTaskAgent)Activator.CreateInstance(type)).Invoke(task);
         }
 
