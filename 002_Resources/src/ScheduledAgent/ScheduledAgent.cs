@@ -112,11 +112,15 @@ namespace BatteryStatus
             }
             else
             {
+                // Wait until the UI thread has set the accent colour, so the tile is updated with it
+                ManualResetEvent colorIsSet = new ManualResetEvent(false);
                 Deployment.Current.Dispatcher.BeginInvoke(() => 
                     {
                         System.Windows.Media.Color color=(System.Windows.Media.Color)Application.Current.Resources["PhoneAccentColor"];
                         TileData.BackgroundColor = color; 
+                        colorIsSet.Set();
                     });
+                colorIsSet.WaitOne();
                 
             }
             
@@ -185,7 +189,7 @@ namespace BatteryStatus
         
         private void GetConfigSettings()
         {
-            using (var mutex = new Mutex(true, "BatteryConfigDataMutex"))
+            using (var mutex = new Mutex(false, "BatteryConfigDataMutex"))
             {
                 mutex.WaitOne();
 

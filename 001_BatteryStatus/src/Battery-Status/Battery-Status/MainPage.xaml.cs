@@ -98,7 +98,7 @@ namespace BatteryStatus
         /// </summary>
         private void GetConfigSettings()
         {
-            using (Mutex dataMutex = new Mutex(true, "BatteryConfigDataMutex"))
+            using (Mutex dataMutex = new Mutex(false, "BatteryConfigDataMutex"))
             {
                 dataMutex.WaitOne();
                 
@@ -462,7 +462,7 @@ namespace BatteryStatus
         /// <param name="changeTileColor">Change tile background color if true</param>
         private void SetConfigSettings(bool changeTileColor)
         {
-            using (Mutex dataMutex = new Mutex(true, "BatteryConfigDataMutex"))
+            using (Mutex dataMutex = new Mutex(false, "BatteryConfigDataMutex"))
             {
                 dataMutex.WaitOne();
 
