@@ -89,8 +89,8 @@ namespace BatteryStatus
             tileMainString = AppResources.UpdatedAt + System.DateTime.Now.ToShortTimeString();
 
             //get correct Uri for tile icon
-            string Small_Background = string.Format("assets/tiles/IconicTileSmall_battery{0}", GetIconForChargePercent(chargePercentage));
-            string background = string.Format("assets/tiles/IconicTileMedium_battery{0}", GetIconForChargePercent(chargePercentage));
+            string smallIconName = string.Format("assets/tiles/IconicTileSmall_battery{0}", GetIconForChargePercent(chargePercentage));
+            string mediumIconName = string.Format("assets/tiles/IconicTileMedium_battery{0}", GetIconForChargePercent(chargePercentage));
 
             IconicTileData TileData = new IconicTileData()
             {
@@ -99,8 +99,8 @@ namespace BatteryStatus
                 WideContent1 = tileSubString1,
                 WideContent2 = tileSubString2,
                 WideContent3 = tileSubString3,
-                SmallIconImage = new Uri(Small_Background, UriKind.Relative),
-                IconImage = new Uri(background, UriKind.Relative),
+                SmallIconImage = new Uri(smallIconName, UriKind.Relative),
+                IconImage = new Uri(mediumIconName, UriKind.Relative),
 
             };
 
@@ -132,7 +132,7 @@ namespace BatteryStatus
             }
 
             //Update iconic tile
-            ShellTile Shelltile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("Iconic".ToString()));
+            ShellTile Shelltile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("Iconic"));
 
             if (Shelltile != null && Shelltile.NavigationUri.ToString().Contains("Iconic"))
             {

@@ -316,7 +316,7 @@ namespace BatteryStatus
                 TileToFind.Update(tileData);
             }
 
-            ShellTile icontile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("Iconic".ToString()));
+            ShellTile icontile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("Iconic"));
             if (icontile != null)
             {
                 if (icontile.NavigationUri.ToString().Contains("Iconic"))
